@@ -1,4 +1,3 @@
-using Galvaza.Shared.Cards.Piles;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,9 +39,9 @@ public static class PokerHandEvaluator
             List<Card> boardWithCandidate = visibleBoard.Append(candidate).ToList();
             PokerHandEvaluation candidateEvaluation = EvaluateTexasHoldemHand(holeCards, boardWithCandidate);
 
-            // Only a strict improvement counts. Any card that raises the comparison qualifies,
-            // including a better kicker within the same category.
-            if (CompareEvaluations(candidateEvaluation, currentEvaluation) > 0)
+            // Only a strict improvement counts: the card must lift the hand to a higher category,
+            // so a better kicker within the same category does not qualify.
+            if (candidateEvaluation.Rank > currentEvaluation.Rank)
             {
                 outs.Add(candidate);
             }
@@ -367,8 +366,9 @@ public static class PokerHandEvaluator
             }
         }
 
-        // Partial straight shape used before all board cards are known.
-        if (values.Count < PokerHandSize)
+        // Partial straight shape used before all board cards are known, only for incomplete hands
+        // whose cards each have their own rank; a repeated rank means a pair, never a straight.
+        if (values.Count < PokerHandSize && values.Count == ranks.Count())
         {
             for (int valueIndex = 1; valueIndex < values.Count; valueIndex++)
             {
