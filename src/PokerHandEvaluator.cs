@@ -366,8 +366,8 @@ public static class PokerHandEvaluator
             }
         }
 
-        // Partial straight shape used before all board cards are known, only for incomplete hands
-        // whose cards each have their own rank; a repeated rank means a pair, never a straight.
+        // Partial straight shape of an incomplete hand whose cards each have their own rank; a
+        // repeated rank means a pair. Evaluate does not score this shape as a made straight.
         if (values.Count < PokerHandSize && values.Count == ranks.Count())
         {
             for (int valueIndex = 1; valueIndex < values.Count; valueIndex++)
@@ -466,10 +466,10 @@ public static class PokerHandEvaluator
             .ThenByDescending(group => group.Key)
             .ToList();
 
-        bool isFlush = hand.Select(card => card.Suit).Distinct().Count() == 1;
-        bool hasStraight = TryGetStraightHighCard(hand, out Rank straightHighCard);
-        // An ace-high straight with a ten in it can only be 10-J-Q-K-A. The ace-high check alone
-        // would also accept a short run such as K-A.
+        // A flush or a straight needs five cards, so a shorter hand is scored by its pairs alone.
+        bool isFlush = hand.Count == PokerHandSize && hand.Select(card => card.Suit).Distinct().Count() == 1;
+        bool hasStraight = TryGetStraightHighCard(hand, out Rank straightHighCard) && hand.Count == PokerHandSize;
+        // An ace-high straight with a ten in it can only be 10-J-Q-K-A.
         bool isRoyal = hasStraight
             && straightHighCard == Rank.Ace
             && rankOrder.Contains(Rank.Ten);

@@ -23,7 +23,8 @@ public class PokerHandEvaluatorTests
     [InlineData("5c 5d 5h 6d 7s", PokerHandRank.ThreeOfAKind, new[] { Rank.Five, Rank.Seven, Rank.Six })]
     [InlineData("5c 5d 6h 7d 8s", PokerHandRank.OnePair, new[] { Rank.Five, Rank.Eight, Rank.Seven, Rank.Six })]
     [InlineData("5c 5d", PokerHandRank.OnePair, new[] { Rank.Five })]
-    [InlineData("Ks As", PokerHandRank.StraightFlush, new[] { Rank.Ace })]
+    // Fewer than five cards make no straight or flush.
+    [InlineData("Ks As", PokerHandRank.HighCard, new[] { Rank.Ace, Rank.King })]
     public void Evaluate_GivesCategoryAndOrderedRanks(string hand, PokerHandRank rank, Rank[] orderedRanks)
     {
         var evaluation = Evaluate(Of(hand));
@@ -124,6 +125,7 @@ public class PokerHandEvaluatorTests
 
         Assert.Equal(23, CountOuts(Of("8s 9s"), Of("6c 7d Kh")));
         Assert.Equal(0, CountOuts(Of("8s 9s"), Of("6c 7d Kh 2c 3d")));
+        Assert.Equal(6, CountOuts(Of("8s 9s"), Of("")));
     }
 
     [Fact]
