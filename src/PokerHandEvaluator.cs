@@ -31,7 +31,7 @@ public static class PokerHandEvaluator
         foreach (Card candidate in availableDeck)
         {
             // A complete board leaves no cards to come.
-            if (visibleBoard.Count >= TexasHoldemVisibleBoardForBackdoorFlush + 2)
+            if (visibleBoard.Count >= PokerHandSize)
             {
                 continue;
             }
@@ -76,7 +76,7 @@ public static class PokerHandEvaluator
         // The whole run-out is enumerated. With an empty board this is every 5-card combination
         // from 50 cards, 2,118,760 of them, each scored over 21 subsets, so it is expensive before
         // the flop.
-        int boardCardsToDeal = 5 - visibleBoard.Count;
+        int boardCardsToDeal = PokerHandSize - visibleBoard.Count;
         Dictionary<PokerHandRank, int> counts = Enum.GetValues<PokerHandRank>().ToDictionary(rank => rank, _ => 0);
         int total = 0;
 
