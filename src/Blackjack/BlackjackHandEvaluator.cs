@@ -48,7 +48,7 @@ public static class BlackjackHandEvaluator
             }
 
             // Face cards count ten; other ranks count their numeric value.
-            total += (int)card.Rank >= 11 ? 10 : (int)card.Rank;
+            total += card.Rank >= Rank.Jack ? 10 : (int)card.Rank;
         }
 
         while (total > 21 && aces > 0)
