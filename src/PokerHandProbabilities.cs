@@ -6,7 +6,7 @@ public sealed class PokerHandProbabilities
 {
     public required int TotalOutcomes { get; init; }
     /// <summary>
-    /// Keyed by rank; the shown code sets no rule that every rank appears or that values sum to
+    /// Keyed by rank; this type sets no rule that every rank appears or that values sum to
     /// one.
     /// </summary>
     public required IReadOnlyDictionary<PokerHandRank, double> RankProbabilities { get; init; }
